@@ -1,0 +1,9 @@
+namespace Semesterplaner.Core
+{
+    public enum TimeTableCommand
+    {
+        Show,
+        Edit,
+        New
+    }
+}
