@@ -18,6 +18,7 @@ namespace Semesterplaner.Core.Models {
         /// </summary>
         public const uint LAST_MINUTE_OF_DAY = 23*60 + 59;
         public const uint LAST_DAY_OF_WEEK_INDEX = 6;
+        public const uint MINUTES_PER_QUARTER = 15;
 
         [PrimaryKey]
         public string Id {

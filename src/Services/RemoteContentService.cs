@@ -102,7 +102,7 @@ namespace Semesterplaner.Core.Services
 
         		// Live download:
 				var webClient = new HttpClient();
-				var response = await webClient.GetAsync(_remoteContent[(int) contentKey]._url);
+				var response = await webClient.GetAsync(ContentUrl(_remoteContent[(int) contentKey]._url));
 				var responseText = await response.Content.ReadAsStringAsync();
 				// A success status with an empty body counts as a failed load, not as content.
 				if (response.IsSuccessStatusCode && !String.IsNullOrEmpty(responseText))
@@ -119,6 +119,15 @@ namespace Semesterplaner.Core.Services
 				CacheResult(contentKey, RemoteContentStatus.NetworkError);
 			}
 			PublishResult(contentKey);
+        }
+
+        /// <summary>
+        /// SEMESTERPLANER_CONTENT_HOST, when set, replaces the part before "/app.php/".
+        /// </summary>
+        private static string ContentUrl(string url)
+        {
+            var host = Environment.GetEnvironmentVariable("SEMESTERPLANER_CONTENT_HOST");
+            return String.IsNullOrEmpty(host) ? url : host.TrimEnd('/') + url.Substring(url.IndexOf("/app.php/", StringComparison.Ordinal));
         }
 
         private void CacheResult(RemoteContentKey contentKey, string content)

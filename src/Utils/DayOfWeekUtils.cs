@@ -15,7 +15,7 @@ namespace Semesterplaner.Core.Utils
 		/// <param name="dayOfWeekIndex">day of week index</param>
 		/// <returns>day of week as <see cref="System.DayOfWeek"/></returns>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public static DayOfWeek DayOfWeekIndexToDayOfWeek(uint dayOfWeekIndex)
+		public static DayOfWeek DayOfWeekIndexToDayOfWeek(this uint dayOfWeekIndex)
 		{
 			// Example: index 0 (Mon) gives DayOfWeek 1, index 6 gives Sunday (0).
 			return dayOfWeekIndex == 6? 0: (DayOfWeek)(dayOfWeekIndex + 1);
@@ -28,7 +28,7 @@ namespace Semesterplaner.Core.Utils
 		/// <param name="dayOfWeek">day of week as <see cref="System.DayOfWeek"/></param>
 		/// <returns>day of week index</returns>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public static uint DayOfWeekToDayOfWeekIndex(DayOfWeek dayOfWeek)
+		public static uint DayOfWeekToDayOfWeekIndex(this DayOfWeek dayOfWeek)
 		{
 			return dayOfWeek == DayOfWeek.Sunday? 6: ((uint)dayOfWeek) - 1;
 		}

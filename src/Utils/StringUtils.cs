@@ -24,7 +24,7 @@ namespace Semesterplaner.Core.Utils
 		///   or <code>NULL</code> if a and b are <code>null</code>
 		/// </returns>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public static string ConcatSeparated(String a, String b)
+		public static string ConcatSeparated(this String a, String b)
 		{
 			// An empty string counts like null: "a" and "" give "a"; two empty inputs return b
 			// itself.
@@ -50,7 +50,7 @@ namespace Semesterplaner.Core.Utils
 		///   or <code>NULL</code> if a and b are <code>null</code>
 		/// </returns>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public static string ConcatSeparated(string a, string b, params string[] more)
+		public static string ConcatSeparated(this string a, string b, params string[] more)
 		{
 			string result = ConcatSeparated(a,b);
 			foreach (var aString in more)
@@ -62,7 +62,7 @@ namespace Semesterplaner.Core.Utils
 		}
 		
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public static decimal ParseTechnicalRepresentation(string toParse, decimal defaultValue)
+		public static decimal ParseTechnicalRepresentation(this string toParse, decimal defaultValue)
 		{
 			decimal result;
 			// Only digits and a decimal point are allowed: no sign, no thousands separator, so
@@ -78,7 +78,7 @@ namespace Semesterplaner.Core.Utils
 		}
 		
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public static string GetTechnicalRepresentation(double value)
+		public static string GetTechnicalRepresentation(this double value)
 		{
 		    // Always two decimals with "." regardless of culture, e.g. 3.5 gives "3.50".
 		    return value.ToString("0.00",
@@ -103,7 +103,7 @@ namespace Semesterplaner.Core.Utils
 		/// <param name="lengthLimit">length corresponding to an SQL VARCHAR</param>
 		/// <returns>true if <code>text</code> is within lengthLimit, false otherwise</returns>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public static bool IsNullOrLimited(string text, uint lengthLimit)
+		public static bool IsNullOrLimited(this string text, uint lengthLimit)
 		{
 			return text == null || text.Length <= lengthLimit;
 		}

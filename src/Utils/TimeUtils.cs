@@ -18,7 +18,7 @@ namespace Semesterplaner.Core.Utils
 		/// 	Round down absolute hours
 		/// </returns>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public static uint Hour24H(uint minutesSinceMidnight)
+		public static uint Hour24H(this uint minutesSinceMidnight)
 	 	{
 			// Integer division rounds down, e.g. 605 minutes give hour 10.
 			return minutesSinceMidnight / 60;
@@ -34,7 +34,7 @@ namespace Semesterplaner.Core.Utils
 		/// The quarter of hour from 1 to 4 inclusive.
 		/// </returns>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public static uint QuarterOfHour(uint minutesSinceMidnight)
+		public static uint QuarterOfHour(this uint minutesSinceMidnight)
 		{
 			// Minutes 0-14 give 1, 15-29 give 2, 30-44 give 3, 45-59 give 4; e.g. 605 gives 1.
 			return (minutesSinceMidnight % 60)/15 + 1;
@@ -46,7 +46,7 @@ namespace Semesterplaner.Core.Utils
 		/// <param name="fromMinutesSinceMidnight">time in minutes since midnight</param>
 		/// <param name="toMinutesSinceMidnight">time in minutes since midnight</param>
 		/// <returns>duration in quarters</returns>
-		public static uint DurationInQuarters(uint fromMinutesSinceMidnight, 
+		public static uint DurationInQuarters(this uint fromMinutesSinceMidnight, 
 		                                      uint toMinutesSinceMidnight)
 		{
 			// The end is exclusive, so one minute is taken off and the result is capped at 23:59;
@@ -68,7 +68,7 @@ namespace Semesterplaner.Core.Utils
 		/// time in 24h format as string "HH:MM" 
 		/// </returns>
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
-		public static string MinutesSinceMidnightToHHMM(uint minutesSinceMidnight)
+		public static string MinutesSinceMidnightToHHMM(this uint minutesSinceMidnight)
 		{
 			// Values of 1440 or more give hours of 24 and above, e.g. 1500 gives "25:00".
 			return string.Format("{0:D2}:{1:D2}", (minutesSinceMidnight/60), (minutesSinceMidnight%60));
@@ -83,7 +83,7 @@ namespace Semesterplaner.Core.Utils
 		/// <returns>
 		/// 	time in minutes since midnight (between 0,0-23,59)
 		/// </returns>
-		public static uint HHMMToMinutesSinceMidnight(string timeHHMM)
+		public static uint HHMMToMinutesSinceMidnight(this string timeHHMM)
 		{
 			// A missing ":" leaves one token, read as hours only; "8" gives 480, and parts after a
 			// second ":" are ignored.

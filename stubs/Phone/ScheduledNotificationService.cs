@@ -1,0 +1,50 @@
+// Stand-in for the phone's alarm and notification service (IScheduledNotificationService; on Android the alarm
+// manager posting notifications): it keeps the records through the core's IScheduledNotificationDatabaseService
+// and prints what it schedules or cancels instead of ringing.
+using System;
+using Semesterplaner.Core.Models;
+using Semesterplaner.Core.Services;
+
+namespace Semesterplaner.Phone
+{
+    public sealed class ScheduledNotificationService : IScheduledNotificationService
+    {
+        private readonly IScheduledNotificationDatabaseService _database;
+
+        public ScheduledNotificationService(IScheduledNotificationDatabaseService database)
+        {
+            _database = database;
+        }
+
+        public void AddScheduledNotification(ScheduledNotification scheduledNotification)
+        {
+            if (scheduledNotification.AndroidNotificationId == 0)
+            {
+                scheduledNotification.AndroidNotificationId = _database.LastAndroidNotificationId() + 1;
+            }
+            _database.StoreScheduledNotification(scheduledNotification);
+            Print("geplant", scheduledNotification);
+        }
+
+        public void CancelScheduledNotificationById(string scheduledNotificationId)
+        {
+            var scheduledNotification = _database.GetScheduledNotificationById(scheduledNotificationId);
+            _database.DeleteScheduledNotificationById(scheduledNotificationId);
+            if (scheduledNotification != null) Print("abgebrochen", scheduledNotification);
+        }
+
+        public void PublishAllScheduledNotifications()
+        {
+            foreach (var scheduledNotification in _database.GetScheduledNotifications())
+            {
+                Print("erneut geplant", scheduledNotification);
+            }
+        }
+
+        private static void Print(string what, ScheduledNotification notification)
+        {
+            Console.WriteLine("Benachrichtigung {0} #{1}: {2} am {3:dd.MM.yyyy HH:mm}, Wiederholung: {4}",
+                what, notification.AndroidNotificationId, notification.Title, notification.DateTimeToFire, notification.RepeatInterval);
+        }
+    }
+}
