@@ -66,7 +66,6 @@ namespace Semesterplaner.Console
             Mvx.RegisterSingleton<IMvxMessenger>(messenger);
             Mvx.RegisterSingleton<IMvxViewDispatcher>(host);
             Mvx.RegisterSingleton<IContactsService>(host._addressBook);
-            Mvx.LazyConstructAndRegisterSingleton<IScheduledNotificationService, ScheduledNotificationService>();
             foreach (var type in typeof(App).Assembly.GetTypes().Where(t => typeof(IMvxBootstrapAction).IsAssignableFrom(t) && !t.IsAbstract))
             {
                 ((IMvxBootstrapAction)Activator.CreateInstance(type)).Run();
@@ -74,6 +73,8 @@ namespace Semesterplaner.Console
             host.Subscribe(messenger);
 
             new App().Initialize();
+            Mvx.RegisterSingleton<IScheduledNotificationService>(new ScheduledNotificationService(
+                Mvx.Resolve<IScheduledNotificationDatabaseService>(), host._output));
             Mvx.Resolve<IScheduledNotificationService>().PublishAllScheduledNotifications();
             Mvx.Resolve<IMvxAppStart>().Start();
             return host;

@@ -1,7 +1,7 @@
 // Stand-in for the phone's alarm and notification service (IScheduledNotificationService; on Android the alarm
 // manager posting notifications): it keeps the records through the core's IScheduledNotificationDatabaseService
 // and prints what it schedules or cancels instead of ringing.
-using System;
+using System.IO;
 using Semesterplaner.Core.Models;
 using Semesterplaner.Core.Services;
 
@@ -10,10 +10,12 @@ namespace Semesterplaner.Phone
     public sealed class ScheduledNotificationService : IScheduledNotificationService
     {
         private readonly IScheduledNotificationDatabaseService _database;
+        private readonly TextWriter _output;
 
-        public ScheduledNotificationService(IScheduledNotificationDatabaseService database)
+        public ScheduledNotificationService(IScheduledNotificationDatabaseService database, TextWriter output)
         {
             _database = database;
+            _output = output;
         }
 
         public void AddScheduledNotification(ScheduledNotification scheduledNotification)
@@ -41,9 +43,9 @@ namespace Semesterplaner.Phone
             }
         }
 
-        private static void Print(string what, ScheduledNotification notification)
+        private void Print(string what, ScheduledNotification notification)
         {
-            Console.WriteLine("Benachrichtigung {0} #{1}: {2} am {3:dd.MM.yyyy HH:mm}, Wiederholung: {4}",
+            _output.WriteLine("Benachrichtigung {0} #{1}: {2} am {3:dd.MM.yyyy HH:mm}, Wiederholung: {4}",
                 what, notification.AndroidNotificationId, notification.Title, notification.DateTimeToFire, notification.RepeatInterval);
         }
     }

@@ -20,11 +20,6 @@ namespace Cirrious.CrossCore
             Register(typeof(TInterface), () => instance);
         }
 
-        public static void LazyConstructAndRegisterSingleton<TInterface, TType>() where TType : TInterface
-        {
-            RegisterLazySingleton(typeof(TType), typeof(TInterface));
-        }
-
         /// <summary>
         /// One instance, built on first resolve, serves every interface given.
         /// </summary>
