@@ -30,6 +30,7 @@ namespace Semesterplaner.Tests
         public void TeaserPageLoadFailedAndNetworkError()
         {
             var port = FreePort();
+            var release = new ManualResetEventSlim();
             var server = new HttpListener();
             server.Prefixes.Add("http://127.0.0.1:" + port + "/");
             server.Start();
@@ -43,7 +44,11 @@ namespace Semesterplaner.Tests
                         var body = Encoding.UTF8.GetBytes("<html><body><!-- TEASER  Früh anfangen! --><p>Heute: früh anfangen.</p></body></html>");
                         context.Response.OutputStream.Write(body, 0, body.Length);
                     }
-                    else context.Response.StatusCode = 404;
+                    else
+                    {
+                        release.Wait();
+                        context.Response.StatusCode = 404;
+                    }
                     context.Response.Close();
                 }
             });
@@ -67,6 +72,7 @@ namespace Semesterplaner.Tests
                     var books = run.Screen<OnlineContentViewModel>();
                     Assert.Equal("Buchtipps", books.Title);
                     Assert.Contains("wird geladen", books.Html);
+                    release.Set();
                     WaitFor(() => books.Html.Contains("Derzeit stehen keine Inhalte zur Verfügung."));
 
                     run.Do("CloseCommand");
@@ -79,6 +85,7 @@ namespace Semesterplaner.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("SEMESTERPLANER_CONTENT_HOST", null);
+                release.Set();
                 server.Close();
             }
         }
