@@ -205,15 +205,23 @@ namespace Semesterplaner.Console
         /// </summary>
         private object Argument(string text)
         {
+            object value;
+            return TryWalk(text, out value) ? value : text;
+        }
+
+        private bool TryWalk(string path, out object value)
+        {
             try
             {
                 object owner;
                 PropertyInfo property;
-                return Walk(text, out owner, out property);
+                value = Walk(path, out owner, out property);
+                return true;
             }
             catch (Exception)
             {
-                return text;
+                value = null;
+                return false;
             }
         }
 
@@ -269,8 +277,8 @@ namespace Semesterplaner.Console
             var converter = constructor.Invoke(constructor.GetParameters()
                 .Select((p, i) => MvxStringToTypeParser.Parse(arguments[i], p.ParameterType)).ToArray());
             var types = type.BaseType.GetGenericArguments();
-            var value = Argument(parts[1]);
-            if (value is string) value = MvxStringToTypeParser.Parse(parts[1], types[back ? 1 : 0]);
+            object value;
+            if (!TryWalk(parts[1], out value)) value = MvxStringToTypeParser.Parse(parts[1], types[back ? 1 : 0]);
             var result = type.GetMethod(back ? "ConvertBack" : "Convert", new[] { typeof(object), typeof(Type), typeof(object), typeof(CultureInfo) })
                 .Invoke(converter, new[] { value, types[back ? 0 : 1], parts.Length > 2 ? parts[2] : null, CultureInfo.CurrentCulture });
             _output.WriteLine("{0}({1}) = {2}", nameAndArguments[0], Text(value), Text(result));
