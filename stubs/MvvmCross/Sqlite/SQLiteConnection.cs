@@ -116,14 +116,15 @@ namespace Cirrious.MvvmCross.Community.Plugins.Sqlite
             using (var command = Command(sql, args))
             using (var reader = command.ExecuteReader())
             {
+                var columns = Enumerable.Range(0, reader.FieldCount)
+                    .Select(i => map.Columns.FirstOrDefault(c => c.Name.Equals(reader.GetName(i), StringComparison.OrdinalIgnoreCase))).ToArray();
                 while (reader.Read())
                 {
                     var row = new T();
-                    for (var i = 0; i < reader.FieldCount; i++)
+                    for (var i = 0; i < columns.Length; i++)
                     {
-                        var column = map.Columns.FirstOrDefault(c => c.Name.Equals(reader.GetName(i), StringComparison.OrdinalIgnoreCase));
-                        var setter = column == null ? null : column.GetSetMethod(true);
-                        if (setter != null) setter.Invoke(row, new[] { FromDatabase(reader.GetValue(i), column.PropertyType) });
+                        var setter = columns[i] == null ? null : columns[i].GetSetMethod(true);
+                        if (setter != null) setter.Invoke(row, new[] { FromDatabase(reader.GetValue(i), columns[i].PropertyType) });
                     }
                     result.Add(row);
                 }

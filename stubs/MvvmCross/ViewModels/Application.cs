@@ -66,8 +66,7 @@ namespace Cirrious.MvvmCross.ViewModels
             {
                 string text;
                 if (values.TryGetValue(p.Name, out text)) return MvxStringToTypeParser.Parse(text, p.ParameterType);
-                if (p.HasDefaultValue) return p.DefaultValue;
-                return p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null;
+                return p.HasDefaultValue ? p.DefaultValue : MvxStringToTypeParser.Parse(null, p.ParameterType);
             }).ToArray();
         }
 

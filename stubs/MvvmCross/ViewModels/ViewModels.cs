@@ -52,25 +52,10 @@ namespace Cirrious.MvvmCross.ViewModels
         }
     }
 
-    public class MvxCommand : ICommand
+    public class MvxCommand : MvxCommand<object>
     {
-        private readonly Action _execute;
-
-        public MvxCommand(Action execute)
+        public MvxCommand(Action execute) : base(parameter => execute())
         {
-            _execute = execute;
-        }
-
-        public event EventHandler CanExecuteChanged { add { } remove { } }
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute();
         }
     }
 
