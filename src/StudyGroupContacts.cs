@@ -39,7 +39,7 @@ namespace Semesterplaner.Core
 
         public void AddContact(Contact contact)
         {
-            if (contact != null) _contacts.Add(contact);
+            if (contact != null) Contacts.Add(contact);
         }
 
         public void RemoveContact(Contact contact)
@@ -49,7 +49,7 @@ namespace Semesterplaner.Core
 
         public void RemoveContact(String contactId)
         {
-            var contact = _contacts.SingleOrDefault(item => contactId.Equals(item.Id, StringComparison.Ordinal));
+            var contact = Contacts.SingleOrDefault(item => contactId.Equals(item.Id, StringComparison.Ordinal));
             if (contact != null) _contacts.Remove(contact);
         }
 

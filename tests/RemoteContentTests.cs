@@ -80,6 +80,11 @@ namespace Semesterplaner.Tests
                     run.Do("ShowHotlineCommand");
                     var hotline = run.Screen<OnlineContentViewModel>();
                     WaitFor(() => hotline.Html.Contains("Inhalt konnte nicht geladen werden."));
+
+                    // A page that failed leaves the tip cached earlier today in place.
+                    run.Do("CloseCommand");
+                    run.Do("ShowTipOfTheDayCommand");
+                    Assert.Contains("Heute: früh anfangen.", run.Screen<OnlineContentViewModel>().Html);
                 }
             }
             finally

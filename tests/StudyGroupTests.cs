@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using Semesterplaner.Core;
 using Semesterplaner.Core.Services;
 using Semesterplaner.Core.ViewModels;
 using Xunit;
@@ -30,6 +31,9 @@ namespace Semesterplaner.Tests
                 var group = Assert.Single(run.Resolve<IStudyGroupService>().GetStudyGroups());
                 Assert.Equal(new[] { "Analysis", "Dienstags in der Bibliothek" }, new[] { group.Title, group.Description });
                 Assert.Equal(new[] { "2", "1" }, run.Resolve<IStudyGroupService>().GetStudyGroupContacts(group.Id).Select(c => c.Id));
+                var members = new StudyGroupContacts(group);
+                members.AddContact(run.Resolve<IContactsService>().GetContact("3"));
+                Assert.Equal(new[] { "2", "1", "3" }, members.Contacts.Select(c => c.Id));
 
                 run.Do("EditGroupCommand StudyGroups[0]");
                 run.Do("ShowContactCommand GroupContacts[1]");

@@ -27,10 +27,9 @@ namespace Semesterplaner.Core.Services
         };
         private readonly object _lock = new object();
         /// <summary>
-        /// One expiry time serves all keys, so any fresh download or failure moves it for every
-        /// cached page.
+        /// Expiry time of each key, indexed like _remoteContent.
         /// </summary>
-        private DateTime _bestBefore = DateTime.Now;
+        private readonly DateTime[] _bestBefore = new DateTime[_remoteContent.Length];
 
         public RemoteContentService(IMvxMessenger messenger)
         {
@@ -83,7 +82,7 @@ namespace Semesterplaner.Core.Services
         		if (_remoteContent[(int)contentKey]._status == RemoteContentStatus.Available)
         		{
         			var now = DateTime.Now;
-        			return now.CompareTo(_bestBefore) < 0; // JETZT ist vor _bestBefore
+        			return now.CompareTo(_bestBefore[(int)contentKey]) < 0; // JETZT ist vor _bestBefore
         		}
         		return false;
         	}
@@ -101,8 +100,8 @@ namespace Semesterplaner.Core.Services
         		}
 
         		// Live download:
-				var webClient = new HttpClient();
-				var response = await webClient.GetAsync(ContentUrl(_remoteContent[(int) contentKey]._url));
+				using var webClient = new HttpClient();
+				using var response = await webClient.GetAsync(ContentUrl(_remoteContent[(int) contentKey]._url));
 				var responseText = await response.Content.ReadAsStringAsync();
 				// A success status with an empty body counts as a failed load, not as content.
 				if (response.IsSuccessStatusCode && !String.IsNullOrEmpty(responseText))
@@ -138,8 +137,8 @@ namespace Semesterplaner.Core.Services
         		_remoteContent[(int)contentKey]._content = content;
         		// Example: a download at 14:30 keeps content valid until midnight at the start of
         		// the next day.
-        		_bestBefore = DateTime.Now;
-        		_bestBefore = _bestBefore.Date.AddDays(1); // ergibt "morgen 0.00 Uhr"
+        		_bestBefore[(int)contentKey] = DateTime.Now;
+        		_bestBefore[(int)contentKey] = _bestBefore[(int)contentKey].Date.AddDays(1); // ergibt "morgen 0.00 Uhr"
         	}
         }
 
@@ -149,9 +148,7 @@ namespace Semesterplaner.Core.Services
 	    	{
 	    		_remoteContent[(int)contentKey]._status = status;
 				_remoteContent[(int)contentKey]._content = null;
-				// Setting the expiry to now also makes content already cached for other keys count
-				// as expired.
-				_bestBefore = DateTime.Now; // Ergebnis fehlerhaft, verbrauche den Cache
+				_bestBefore[(int)contentKey] = DateTime.Now; // Ergebnis fehlerhaft, verbrauche den Cache
 	    	}
 	    }
         
