@@ -13,8 +13,8 @@ namespace Semesterplaner.Core
 		/// </summary>
 		public TimeTableCommand Command
 		{
-			get { return _callType; }
-			private set { _callType = value; }
+			get { return _command; }
+			private set { _command = value; }
 		}
 		
 		public string[] Parameters
@@ -88,7 +88,7 @@ namespace Semesterplaner.Core
 		private const string APP_PROTOCOL = "sempla:";
 		private const string TIMETABLE_URL = APP_PROTOCOL + "timetable/";
 		
-		private TimeTableCommand _callType;
+		private TimeTableCommand _command;
 		private string[] _parameters;
 	}
 }

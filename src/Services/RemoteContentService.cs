@@ -100,8 +100,8 @@ namespace Semesterplaner.Core.Services
         		}
 
         		// Live download:
-				using var webClient = new HttpClient();
-				using var response = await webClient.GetAsync(ContentUrl(_remoteContent[(int) contentKey]._url));
+				using var httpClient = new HttpClient();
+				using var response = await httpClient.GetAsync(ContentUrl(_remoteContent[(int) contentKey]._url));
 				var responseText = await response.Content.ReadAsStringAsync();
 				// A success status with an empty body counts as a failed load, not as content.
 				if (response.IsSuccessStatusCode && !String.IsNullOrEmpty(responseText))

@@ -193,10 +193,10 @@ namespace Semesterplaner.Core.Utils
 		/// <returns>the Unix time in seconds</returns>
 		public static long UnixTimestampFromDateTime(DateTime dateTime)
 		{
-		    long ticksSinceFoundingOfChristianity = dateTime.Ticks - UnixEpoch.Ticks;
+		    long ticksSinceUnixEpoch = dateTime.Ticks - UnixEpoch.Ticks;
 		    // Division truncates toward zero, so sub-second parts are dropped, also for dates
 		    // before 1970.
-		    return ticksSinceFoundingOfChristianity / (10*1000*1000);
+		    return ticksSinceUnixEpoch / (10*1000*1000);
 		}
 		
 		/// <summary>
@@ -219,9 +219,9 @@ namespace Semesterplaner.Core.Utils
 		/// <returns>the Unix time in ms</returns>
 		public static long JavaTimestampFromDateTime(DateTime dateTime)
 		{
-		    long ticksSinceFoundingOfChristianity = dateTime.Ticks - UnixEpoch.Ticks;
+		    long ticksSinceUnixEpoch = dateTime.Ticks - UnixEpoch.Ticks;
 		    // The DateTime kind is ignored; only raw ticks are compared with the UTC epoch.
-		    return ticksSinceFoundingOfChristianity / (10*1000);
+		    return ticksSinceUnixEpoch / (10*1000);
 		}
 				
 		private static readonly char[] TIME_SEPERATOR = { ':' };

@@ -55,10 +55,10 @@ namespace Semesterplaner.Core.ViewModels
                 if(ShowDoneToDoEntries)
                 {
                     IList<ToDo> doneTodoList = _todoService.GetDoneToDoList().OrderBy(todo => todo, new ToDoComparer()).ToList();
-                    IList<ToDoViewModel> VmList = GetViewModelsForToDoList(doneTodoList);
-                    foreach (ToDoViewModel temp in VmList)
+                    IList<ToDoViewModel> doneViewModels = GetViewModelsForToDoList(doneTodoList);
+                    foreach (ToDoViewModel viewModel in doneViewModels)
                     {
-                        retList.Add(temp);
+                        retList.Add(viewModel);
                     }
 
                 }
@@ -119,12 +119,12 @@ namespace Semesterplaner.Core.ViewModels
 
         private IList<ToDoViewModel> GetViewModelsForToDoList(IList<ToDo> todoList)
         {
-            IList<ToDoViewModel> Vmlist = new List<ToDoViewModel>(todoList.Count);
-            foreach (ToDo temp in todoList)
+            IList<ToDoViewModel> viewModels = new List<ToDoViewModel>(todoList.Count);
+            foreach (ToDo todo in todoList)
             {
-                Vmlist.Add(new ToDoViewModel(_todoService, temp));
+                viewModels.Add(new ToDoViewModel(_todoService, todo));
             }
-            return Vmlist;
+            return viewModels;
         }
 
         private void DeleteCurrentDisplayedToDoEntries()
@@ -142,22 +142,22 @@ namespace Semesterplaner.Core.ViewModels
         private void DeleteDoneToDoEntries()
         {
             IList<ToDo> doneList = _todoService.GetDoneToDoList();
-            foreach (ToDo temp in doneList)
+            foreach (ToDo todo in doneList)
             {
-                _todoService.RemoveToDo(temp);
+                _todoService.RemoveToDo(todo);
             }
             RaisePropertyChanged(() => ToDoViewModels);
         }
 
         private void AddToDo()
         {
-            int anz = _todoService.GetToDoList().Count;
-            if (anz < CUSTOMER_MAX_ENTRIES)
+            int toDoCount = _todoService.GetToDoList().Count;
+            if (toDoCount < CUSTOMER_MAX_ENTRIES)
             {
 
                EditToDo(Mvx.Resolve<IToDoService>().CreateToDo());
             }
-            else if (anz >= SYSTEM_MAX_ENTRIES)
+            else if (toDoCount >= SYSTEM_MAX_ENTRIES)
             {
 
                 if (_todoService.GetDoneToDoList().Count > 0)
