@@ -1,3 +1,4 @@
+using Semesterplaner.Core.Models;
 using Semesterplaner.Core.Utils;
 using Semesterplaner.Core.ViewModels;
 
@@ -51,7 +52,7 @@ namespace Semesterplaner.Core
         // then treat as an end of 0.
         if(fromMinutes == toMinutes)
         {
-          entry.EndTime = (toMinutes == 1439 ? 0u : toMinutes + 1).MinutesSinceMidnightToHHMM();
+          entry.EndTime = (toMinutes == TimeTableEntry.LAST_MINUTE_OF_DAY ? 0u : toMinutes + 1).MinutesSinceMidnightToHHMM();
         }
       }
     }

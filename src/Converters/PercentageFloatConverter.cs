@@ -9,7 +9,7 @@ namespace Semesterplaner.Core.Converters
         protected override Single Convert(Int32 value, Type targetType, Object parameter, CultureInfo culture)
         {
             // Maps a percentage to a fraction: 25 gives 0.25f.
-            return (float)value / 100f;
+            return value / 100f;
         }
 
         protected override Int32 ConvertBack(Single value, Type targetType, Object parameter, CultureInfo culture)

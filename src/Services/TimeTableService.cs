@@ -39,8 +39,8 @@ namespace Semesterplaner.Core.Services {
         }
 
         public TimeTableEntry CreateEntry() {
-            // 6 - 6 = 0, so new entries start on day 0 at 08:00.
-            return CreateEntry(TimeTableEntry.LAST_DAY_OF_WEEK_INDEX - 6, DEFAULT_START_TIME);
+            // New entries start on day 0 (Monday) at 08:00.
+            return CreateEntry(0, DEFAULT_START_TIME);
         }
 
         public TimeTableEntry CreateEntry(uint dayOfWeekIndex, uint fromMinutesSinceMidnight) {

@@ -58,7 +58,7 @@ namespace Semesterplaner.Core.Services
         /// </summary>
         public void StoreToDo(ToDo todo)
         {
-            var currentNotification = (ScheduledNotification) null;
+            ScheduledNotification currentNotification = null;
             if (todo.ReminderScheduledNotificationId != null)
             {
                 currentNotification = _notificationDatabaseService.GetScheduledNotificationById(todo.ReminderScheduledNotificationId);

@@ -169,7 +169,7 @@ namespace Semesterplaner.Core.ViewModels {
                 select entry;
             // Min would throw on an empty sequence, so the default start time covers the empty
             // case.
-            return relevantEntries.FirstOrDefault() == null ? DEFAULT_START_TIME : (from entry in relevantEntries select entry).Min(entry => entry.FromMinutesSinceMidnight);
+            return relevantEntries.FirstOrDefault() == null ? DEFAULT_START_TIME : relevantEntries.Min(entry => entry.FromMinutesSinceMidnight);
         }
     }
 }
